@@ -1,0 +1,80 @@
+/*
+ * Animates an expanding menu. The button on this object toggles a set of items between hidden, at
+ * the local origin with zero scale, and shown, at the positions of matching target transforms. An
+ * optional mini-game panel slides to a fixed x when shown and back when hidden.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/******************************************************************
+** 功能描述：物品的动效
+******************************************************************/
+public class UIMoreMgr : MonoBehaviour {
+    [SerializeField]
+    private Transform[] _trans;
+    [SerializeField]
+    private Transform[] _Items;
+    [SerializeField]
+    private GameObject _goMiniGame;
+     private Button _btn;
+     private bool _isShow = false;
+
+    private float _miniGamePosX = 0f;
+
+	// Use this for initialization
+	void Start () {
+        if(_goMiniGame != null)
+        {
+            // The panel's starting x is captured before any tween runs, so hiding can return it
+            // exactly there.
+            _miniGamePosX = _goMiniGame.GetComponent<RectTransform>().anchoredPosition.x;
+        }
+
+        _btn = GetComponent<Button>();
+
+        for (int i = 0; i < _Items.Length; i++)
+        {
+            // Items start at zero scale, so the first click, which flips the flag to true, is
+            // always a show.
+            _Items[i].localScale = Vector3.zero;
+        }
+        _btn.onClick.AddListener(() => {
+            Singleton<AudioManager>.Instance.PlayEffect("按钮", false);
+            _isShow = !_isShow;
+            if (_isShow)
+            {
+                for (int i = 0; i < _Items.Length; i++)
+                {
+                    // _trans needs at least as many entries as _Items, since item i flies to
+                    // _trans[i]'s local position; the move takes 0.2 s and the growth 0.5 s.
+                    DG.Tweening.ShortcutExtensions.DOLocalMove(_Items[i], _trans[i].localPosition, 0.2f);
+                    DG.Tweening.ShortcutExtensions.DOScale(_Items[i], Vector3.one, 0.5f);
+                }
+            }
+            else
+            {
+                for (int i = 0; i < _Items.Length; i++)
+                {
+                    DG.Tweening.ShortcutExtensions.DOLocalMove(_Items[i], Vector3.zero, 0.2f);
+                    DG.Tweening.ShortcutExtensions.DOScale(_Items[i], Vector3.zero, 0.3f);
+                }
+            }
+
+            if (_goMiniGame != null)
+            {
+                if (_isShow)
+                {
+                    // -460 is an anchored x in the parent's space; hiding tweens back to the x
+                    // stored in Start.
+                    DG.Tweening.ShortcutExtensions46.DOAnchorPosX(_goMiniGame.GetComponent<RectTransform>(), -460, 0.2f);
+                }
+                else
+                {
+                    DG.Tweening.ShortcutExtensions46.DOAnchorPosX(_goMiniGame.GetComponent<RectTransform>(), _miniGamePosX, 0.2f);
+                }
+            }
+
+        });
+	}
+}

@@ -27,7 +27,7 @@ public class MessageCenter:MonoBehaviour {
         if(_dicMessage != null) _dicMessage.Clear();
     }
 
-    public static void DispatchMessage(string messageType, MessageEntity msgEntity)
+    public static void DispatchMessage(string messageType, MessageEntity msgEntity = null)
     {
         if (string.IsNullOrEmpty(messageType)) return;
         DelMessageDelivery msgDelivery;

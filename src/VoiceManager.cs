@@ -82,7 +82,7 @@ public class VoiceManager : MonoBehaviour {
         this._voiceSource.clip = null;
     }
 
-    public void PlayVoices(string[] voiceNames)
+    public void PlayVoices(params string[] voiceNames)
     {
         if(voiceNames == null || voiceNames.Length <= 0)return;
 

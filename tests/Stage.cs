@@ -6,14 +6,12 @@ using System.Linq;
 using System.Reflection;
 using DragonBones;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public static class Stage
+public static unsafe class Stage
 {
     /// <summary>Scene names in the order they were loaded.</summary>
     public static readonly List<string> Loaded = new List<string>();
@@ -41,7 +39,8 @@ public static class Stage
             {
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             }
-            if (!t.IsGenericType) t.TypeInitializer?.Invoke(null, null);
+            // TypeInitializer.Invoke doesn't run an initializer twice on this runtime: call its code.
+            if (!t.IsGenericType && t.TypeInitializer != null) ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())();
         }
     }
 
@@ -52,71 +51,9 @@ public static class Stage
         EngineHost.LoadScene(scene);
     }
 
-    public static GameObject Go(string name, Transform parent = null, float x = 0, float y = 0)
-    {
-        GameObject go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        go.transform.localPosition = new Vector3(x, y, 0);
-        return go;
-    }
-
-    /// <summary>Adds a component with its serialized fields set before Awake (the object is made
-    /// inactive while they are set).</summary>
-    public static T Add<T>(GameObject go, params object[] fields) where T : Component
-    {
-        bool active = go.activeSelf;
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
-        go.SetActive(active);
-        return c;
-    }
-
-    private static FieldInfo Field(Type type, string name)
-    {
-        for (Type t = type; t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new ArgumentException(type.Name + " has no field " + name);
-    }
-
-    public static void Set(object target, string field, object value) => Field(target.GetType(), field).SetValue(target, value);
-    public static T Get<T>(object target, string field) => (T)Field(target.GetType(), field).GetValue(target);
-
-    public static Camera Camera(float size = 5)
-    {
-        GameObject go = Go("Main Camera");
-        go.tag = "MainCamera";
-        go.transform.position = new Vector3(0, 0, -10);
-        Camera cam = go.AddComponent<Camera>();
-        cam.orthographicSize = size;
-        return cam;
-    }
-
-    public static EventSystem EventSystem() => Go("EventSystem").AddComponent<EventSystem>();
-
-    public static GameObject Ui(string name, Transform parent = null)
-    {
-        GameObject go = Go(name, parent);
-        go.AddComponent<RectTransform>();
-        return go;
-    }
-
-    public static Button Button(string name, Transform parent = null)
-    {
-        GameObject go = Ui(name, parent);
-        go.AddComponent<Image>();
-        return go.AddComponent<Button>();
-    }
-
-    public static Text Text(string name, Transform parent = null) => Ui(name, parent).AddComponent<Text>();
-    public static Image Image(string name, Transform parent = null) => Ui(name, parent).AddComponent<Image>();
-
     public static BoxCollider2D Box(string name, float x, float y, float w = 1, float h = 1, string tag = "Untagged", Transform parent = null)
     {
-        GameObject go = Go(name, parent, x, y);
+        GameObject go = Scenes.Go(name, parent, x, y);
         go.tag = tag;
         BoxCollider2D box = go.AddComponent<BoxCollider2D>();
         box.size = new Vector2(w, h);
@@ -124,21 +61,12 @@ public static class Stage
     }
 
     public static UnityArmatureComponent Armature(string name, Transform parent = null, float x = 0, float y = 0) =>
-        Go(name, parent, x, y).AddComponent<UnityArmatureComponent>();
+        Scenes.Go(name, parent, x, y).AddComponent<UnityArmatureComponent>();
 
-    public static ParticleSystem Particles(string name, Transform parent = null) => Go(name, parent).AddComponent<ParticleSystem>();
+    public static ParticleSystem Particles(string name, Transform parent = null) => Scenes.Go(name, parent).AddComponent<ParticleSystem>();
 
     public static string Anim(UnityArmatureComponent a) => a.animation.lastAnimationName;
     public static string ActiveScene => SceneManager.GetActiveScene().name;
-
-    /// <summary>Builds the loading screen (SceneLoading) with its SceneLoadingCtrl.</summary>
-    public static void BuildLoading()
-    {
-        Camera();
-        UnityArmatureComponent bone = Armature("Bone");
-        bone.gameObject.SetActive(false);
-        Add<SceneLoadingCtrl>(Go("Canvas"), "_bone", bone);
-    }
 
     /// <summary>Runs frames until the scene is active, or fails after the given seconds.</summary>
     public static void RunUntilScene(string scene, float seconds = 20)

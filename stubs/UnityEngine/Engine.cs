@@ -196,14 +196,7 @@ namespace UnityEngine
             {
                 if (mb.enabled && !mb._destroyed) Send(mb, "OnGUI");
             }
-            foreach (var d in _destroys.ToList())
-            {
-                if (Time.time >= d.at - 1e-5f)
-                {
-                    _destroys.Remove(d);
-                    DestroyNow(d.obj);
-                }
-            }
+            FlushDestroys();
             foreach (AsyncOperation op in Loads.ToList())
             {
                 op.Tick();
@@ -214,6 +207,18 @@ namespace UnityEngine
                 string scene = PendingScene;
                 PendingScene = null;
                 LoadSceneNow(scene);
+            }
+        }
+
+        private static void FlushDestroys()
+        {
+            foreach (var d in _destroys.ToList())
+            {
+                if (Time.time >= d.at - 1e-5f)
+                {
+                    _destroys.Remove(d);
+                    DestroyNow(d.obj);
+                }
             }
         }
 
@@ -245,8 +250,8 @@ namespace UnityEngine
             }
             _destroys.RemoveAll(d => d.obj._destroyed);
             ActiveScene = scene;
-            Debug.Log("Scene loaded: " + scene);
             SceneManager.RaiseLoaded(scene);
+            FlushDestroys();
         }
     }
 

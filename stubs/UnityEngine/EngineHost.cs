@@ -32,7 +32,11 @@ namespace UnityEngine
         /// <summary>Destroys every object, clears time, input, scene state and the records.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in Engine.Objects) go._destroyed = true;
+            foreach (GameObject go in Engine.Objects)
+            {
+                go._destroyed = true;
+                foreach (Component c in go._components) c._destroyed = true;
+            }
             Engine.Reset();
             SceneManager.Reset();
             Time.Reset();

@@ -316,8 +316,13 @@ namespace UnityEngine
             {
                 if (!(transform is RectTransform) && type == typeof(RectTransform))
                 {
+                    Transform old = transform;
                     RectTransform rt = new RectTransform();
-                    rt.CopyFrom(transform);
+                    rt.CopyFrom(old);
+                    rt._parent = old._parent;
+                    if (old._parent != null) old._parent._children[old._parent._children.IndexOf(old)] = rt;
+                    rt._children.AddRange(old._children);
+                    foreach (Transform child in old._children) child._parent = rt;
                     AttachTransform(rt);
                 }
                 return transform;

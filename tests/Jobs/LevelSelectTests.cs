@@ -4,32 +4,16 @@ using Xunit;
 
 public class LevelSelectTests
 {
-    private static readonly string[] Names = { "垃圾发电", "垃圾分类", "制作饼干", "种树", "太阳能汽车" };
-
-    private static UnityArmatureComponent[] BuildLevelSelect()
-    {
-        Stage.Camera();
-        Stage.EventSystem();
-        Stage.Particles("Ps_Fog");
-        var levels = new UnityArmatureComponent[5];
-        for (int i = 0; i < 5; i++)
-        {
-            levels[i] = Stage.Box(Names[i], i * 2 - 4, 0, 1, 1, "SelectLevel").gameObject.AddComponent<UnityArmatureComponent>();
-        }
-        Stage.Add<GameSelect>(Stage.Go("GameSelect"), "_goEarth", Stage.Go("Earth"), "_goCloud", Stage.Go("Cloud"),
-            "_earthDB", Stage.Armature("EarthDB"), "_levels", levels);
-        return levels;
-    }
-
     [Fact]
     public void UnlocksFinishedLevelsAndLoadsTheTappedLevelThroughTheLoadingScreen()
     {
         Stage.Reset();
         PlayerPrefs.SetInt("Level1", 1);
         PlayerPrefs.SetInt("Level2", 2);
-        UnityArmatureComponent[] levels = null;
-        Stage.Builders["SceneLoading"] = Stage.BuildLoading;
-        Stage.Load("关卡选择", () => levels = BuildLevelSelect());
+        GameSelect select = null;
+        Stage.Builders["SceneLoading"] = Scenes.Loading;
+        Stage.Load("关卡选择", () => select = Scenes.LevelSelect());
+        var levels = Scenes.Get<UnityArmatureComponent[]>(select, "_levels");
 
         EngineHost.Frame();
         Assert.Equal("Unlock", Stage.Anim(levels[0]));
@@ -39,8 +23,7 @@ public class LevelSelectTests
         Assert.Equal("Step2", Stage.Anim(levels[0]));
         Assert.Equal("Step2", Stage.Anim(levels[1]));
         Assert.Null(Stage.Anim(levels[2]));
-        var earth = Stage.Get<UnityArmatureComponent>(Object.FindObjectOfType(typeof(GameSelect)), "_earthDB");
-        Assert.Equal("Change60", Stage.Anim(earth));
+        Assert.Equal("Change60", Stage.Anim(Scenes.Get<UnityArmatureComponent>(select, "_earthDB")));
 
         EngineHost.Tap(levels[3].transform.position);
         EngineHost.Run(2.7f);

@@ -2,6 +2,7 @@
 // objects with the real scripts and their serialized fields, and records scene loads.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using DragonBones;
@@ -17,12 +18,15 @@ public static unsafe class Stage
     public static readonly List<string> Loaded = new List<string>();
     /// <summary>Builds a scene's objects when it loads, by name.</summary>
     public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
+    /// <summary>What the game and the stand-ins printed since the last Reset.</summary>
+    public static StringWriter Output = new StringWriter();
 
     /// <summary>A fresh run: empty engine, empty PlayerPrefs, the game's statics as at launch.</summary>
     public static void Reset()
     {
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
+        Console.SetOut(Output = new StringWriter());
         Loaded.Clear();
         Builders.Clear();
         SceneManager.sceneLoaded += (scene, mode) =>

@@ -176,7 +176,7 @@ namespace UnityEngine
 
         private static void Deliver(Collider2D self, Collider2D other, bool trigger, string phase)
         {
-            if (self._destroyed || other._destroyed) return;
+            if (self._destroyed) return;
             if (trigger) Engine.SendToObject(self.gameObject, "OnTrigger" + phase, other);
             else Engine.SendToObject(self.gameObject, "OnCollision" + phase, new Collision2D { gameObject = other.gameObject });
         }

@@ -69,6 +69,15 @@ public static unsafe class Stage
 
     public static ParticleSystem Particles(string name, Transform parent = null) => Scenes.Go(name, parent).AddComponent<ParticleSystem>();
 
+    /// <summary>The hint hand (Finger_Tips) with its child Finger and its Animation.</summary>
+    public static Finger_Tips Finger()
+    {
+        GameObject go = Scenes.Go("Finger_Tips");
+        go.AddComponent<UnityEngine.Animation>();
+        Scenes.Go("Finger", go.transform);
+        return go.AddComponent<Finger_Tips>();
+    }
+
     public static string Anim(UnityArmatureComponent a) => a.animation.lastAnimationName;
     public static string ActiveScene => SceneManager.GetActiveScene().name;
 

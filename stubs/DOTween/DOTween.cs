@@ -183,7 +183,7 @@ namespace DG.Tweening
     {
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t.killed) return;
+            if (t == null || t.killed) return;
             if (complete)
             {
                 t.loops = 1;

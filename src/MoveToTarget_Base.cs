@@ -108,6 +108,6 @@ public class MoveToTarget_Base : MonoBehaviour
         }
 
         transform.DOScale(_originScale, 0.2f);
-        MessageCenter.DispatchMessage("FinishOne", null);
+        MessageCenter.DispatchMessage("FinishOne", new MessageEntity());
     }
 }

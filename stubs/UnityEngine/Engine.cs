@@ -159,6 +159,7 @@ namespace UnityEngine
         internal static void Frame(float step)
         {
             Time.Advance(step);
+            FlushDestroys();
             foreach (MonoBehaviour mb in LiveBehaviours().ToList())
             {
                 if (!mb._started && mb.enabled && !mb._destroyed && mb.gameObject.activeInHierarchy)

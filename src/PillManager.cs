@@ -68,7 +68,7 @@ public class PillManager : MonoBehaviour
 
     void SetAgainUIWatchVideo(MessageEntity msgEntity)
     {
-        MessageCenter.RemoveMsgListener("PillWatchVideo", SetAgainUIWatchVideo);
+        MessageCenter.RemoveMsgListener("PillWatchVideoExit", SetAgainUIWatchVideo);
         _ui = GameObject.Find("Canvas").GetComponent<PillUI>();
         SetAgainUI();
     }

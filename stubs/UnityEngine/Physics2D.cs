@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics: box and circle colliders in world space, point and circle-cast
 // queries, Rigidbody2D motion by velocity and gravity, and trigger/collision messages for contacts
-// that begin, stay and end. There is no collision response.
+// that begin, stay and end between colliders one of which has a non-static body. There is no
+// collision response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -151,7 +152,8 @@ namespace UnityEngine
                 {
                     Collider2D a = all[i], b = all[j];
                     Rigidbody2D ra = a.body, rb = b.body;
-                    if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
+                    bool moving = (ra != null && ra.bodyType != RigidbodyType2D.Static) || (rb != null && rb.bodyType != RigidbodyType2D.Static);
+                    if (!moving || (ra != null && ra == rb)) continue;
                     if (a.Overlaps(b)) now.Add(a._order < b._order ? (a, b) : (b, a));
                 }
             }

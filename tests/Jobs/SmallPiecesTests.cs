@@ -98,7 +98,7 @@ public class SmallPiecesTests
         Assert.Equal(1, bob.transform.position.y, 0);
         Assert.Equal(0, ribbon.transform.position.x, 0);
         var xs = new List<float>();
-        for (int i = 0; i < 150; i++)
+        for (int i = 0; i < 240; i++)
         {
             EngineHost.Frame();
             xs.Add(cloud.transform.localPosition.x);

@@ -104,7 +104,7 @@ public class SmallPiecesTests
             xs.Add(cloud.transform.localPosition.x);
         }
         Assert.Equal(0.4f, xs.Max(), 2);
-        Assert.True(xs.Skip(xs.IndexOf(xs.Max())).Min() < 0.3f);
+        Assert.True(xs.SkipWhile(x => x < 0.35f).Min() < 0.1f);
         DG.Tweening.ShortcutExtensions.DOKill(bob.transform);
         bob.transform.position = new Vector3(0, -10, 0);
         bob.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -3);

@@ -218,9 +218,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random _random = new System.Random();
-
-        internal static void Seed(int seed) => _random = new System.Random(seed);
+        private static readonly System.Random _random = new System.Random();
 
         public static int Range(int minInclusive, int maxExclusive)
         {

@@ -116,8 +116,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public float duration = 1;
-        public bool loop;
+        internal float duration = 1;
+        internal bool loop;
         private bool _playing;
         private float _startedAt;
 
@@ -135,17 +135,19 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public string playing;
+        private string _playing;
+
+        public bool isPlaying => _playing != null;
 
         public bool Play() => Play("default");
 
         public bool Play(string animation)
         {
-            playing = animation;
+            _playing = animation;
             return true;
         }
 
-        public void Stop() => playing = null;
+        public void Stop() => _playing = null;
     }
 
     public class Material : Object

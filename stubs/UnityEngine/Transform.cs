@@ -1,11 +1,10 @@
 // Stand-in for Unity's Transform and RectTransform: a parent/child hierarchy with local and world
 // position, rotation and scale composed through the parents.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [System.NonSerialized] internal Transform _parent;
         [System.NonSerialized] internal readonly List<Transform> _children = new List<Transform>();
@@ -157,8 +156,6 @@ namespace UnityEngine
         {
             position = position + rotation * translation;
         }
-
-        public IEnumerator GetEnumerator() => new List<Transform>(_children).GetEnumerator();
     }
 
     public class RectTransform : Transform

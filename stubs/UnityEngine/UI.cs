@@ -41,10 +41,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData
-    {
-        public Vector2 position;
-    }
+    public class PointerEventData { }
 
     public interface IEventSystemHandler { }
 

@@ -19,10 +19,10 @@ public class SmallPiecesTests
         Assert.True(finger.transform.position.x < 0);
         finger.ShowFingerClick(new Vector2(1, 1));
         Assert.Equal(new Vector3(1.5f, 0.5f, 0), finger.transform.position);
-        Assert.NotNull(finger.GetComponent<Animation>().playing);
+        Assert.True(finger.GetComponent<Animation>().isPlaying);
         finger.CloseFinger();
         Assert.False(finger.gameObject.activeSelf);
-        Assert.Null(finger.GetComponent<Animation>().playing);
+        Assert.False(finger.GetComponent<Animation>().isPlaying);
         finger.ShowRotateFinger(new Vector2(0, 0));
         EngineHost.Run(0.5f);
         Assert.Equal(System.Math.Sqrt(2), Vector3.Distance(finger.transform.position, Vector3.zero), 3);

@@ -69,6 +69,35 @@ public static unsafe class Stage
 
     public static ParticleSystem Particles(string name, Transform parent = null) => Scenes.Go(name, parent).AddComponent<ParticleSystem>();
 
+    /// <summary>What every level scene has: the main camera, an EventSystem and the VoiceManager.</summary>
+    public static Camera Basics()
+    {
+        Camera cam = Scenes.Camera();
+        Scenes.Go("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        Scenes.Go("VoiceManager").AddComponent<VoiceManager>();
+        return cam;
+    }
+
+    /// <summary>Records each PLAY_GAMEOVER_ANIM (the level's end).</summary>
+    public static List<string> Ends()
+    {
+        var ends = new List<string>();
+        MessageCenter.AddMsgListener("PLAY_GAMEOVER_ANIM", m => ends.Add("end"));
+        return ends;
+    }
+
+    /// <summary>Drags an object to a world point and lets it go.</summary>
+    public static void DragTo(GameObject item, Vector2 to)
+    {
+        EngineHost.Press(item.transform.position);
+        EngineHost.Frame();
+        EngineHost.MoveTo(to);
+        EngineHost.Frame();
+        EngineHost.Frame();
+        EngineHost.Release();
+        EngineHost.Frame();
+    }
+
     /// <summary>The hint hand (Finger_Tips) with its child Finger and its Animation.</summary>
     public static Finger_Tips Finger()
     {

@@ -15,17 +15,6 @@ public class AssemblyTests
         return box;
     }
 
-    private static void Drag(GameObject item, Vector2 to)
-    {
-        EngineHost.Press(item.transform.position);
-        EngineHost.Frame();
-        EngineHost.MoveTo(to);
-        EngineHost.Frame();
-        EngineHost.Frame();
-        EngineHost.Release();
-        EngineHost.Frame();
-    }
-
     [Fact]
     public void EnginePartsSnapInThenTwoBoltsLoadTheCar()
     {
@@ -74,11 +63,11 @@ public class AssemblyTests
         Assert.False(outline.enabled);
         Assert.Equal(new Vector3(-2, -3, 0), parts[0].transform.position);
 
-        Drag(parts[0], new Vector2(-2, 2));
+        Stage.DragTo(parts[0], new Vector2(-2, 2));
         EngineHost.Run(0.5f);
         Assert.Same(outline.transform, parts[0].transform.parent);
         Assert.True(parts[1].activeSelf);
-        Drag(parts[1], new Vector2(0, 2));
+        Stage.DragTo(parts[1], new Vector2(0, 2));
         EngineHost.Run(0.8f);
         Assert.True(belt1.activeSelf && belt2.activeSelf && engineBone.gameObject.activeSelf);
         Assert.Equal("Idle2", Stage.Anim(engineBone));
@@ -88,7 +77,7 @@ public class AssemblyTests
 
         foreach (ScrewCtrl screw in screws)
         {
-            Drag(driver, screw.transform.position);
+            Stage.DragTo(driver, screw.transform.position);
             Assert.Equal("Work", Stage.Anim(driver.GetComponentInChildren<UnityArmatureComponent>()));
             EngineHost.Run(1.6f);
             Assert.True(screw.transform.localPosition.y < 0);
@@ -141,8 +130,7 @@ public class AssemblyTests
         Scenes.Add<CarMgr>(Scenes.Go("CarMgr"), "_goStep", goStep, "_carTop", tops, "_carImg", pictures, "_engine", engine, "_carPanel", panel,
             "_enginePos", enginePos, "_carTopPos", topPos, "_carPanelPos", panelPos, "_stepArr", panels, "_step1Arr", step1, "_goPsArr", sprays,
             "_goConfirm", confirm);
-        var ends = new List<string>();
-        MessageCenter.AddMsgListener("PLAY_GAMEOVER_ANIM", m => ends.Add("end"));
+        List<string> ends = Stage.Ends();
         EngineHost.Run(1.5f);
 
         EngineHost.Tap(new Vector2(0, 0));

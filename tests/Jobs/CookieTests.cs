@@ -9,8 +9,7 @@ public class CookieTests
 {
     private static List<string> Ends()
     {
-        var ends = new List<string>();
-        MessageCenter.AddMsgListener("PLAY_GAMEOVER_ANIM", m => ends.Add("end"));
+        List<string> ends = Stage.Ends();
         return ends;
     }
 
@@ -144,7 +143,7 @@ public class CookieTests
         GameObject oven = Scenes.Go("Oven");
         UnityArmatureComponent bone = Stage.Armature("Bone", oven.transform);
         oven.AddComponent<CookieBakerCtrl>();
-        List<string> ends = Ends();
+        List<string> ends = Stage.Ends();
         EngineHost.Frame();
         EngineHost.Tap(new Vector2(-3, 0));
         Assert.Null(Stage.Anim(bone));

@@ -21,9 +21,7 @@ public class GarbageTests
     {
         Stage.Reset();
         LanguageLocalization.SetLanguage("English", true);
-        Scenes.Camera();
-        Scenes.Go("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        Scenes.Go("VoiceManager").AddComponent<VoiceManager>();
+        Stage.Basics();
         LineRenderer line = Scenes.Go("Line").AddComponent<LineRenderer>();
         Transform canvas = Scenes.Ui("Canvas").transform;
         GameObject mask = Scenes.Button("Mask", canvas).gameObject;
@@ -43,8 +41,7 @@ public class GarbageTests
         UnityArmatureComponent[] boxes = { Stage.Armature("Box0", null, -2, -4), Stage.Armature("Box1", null, 2, -4) };
         Scenes.Add<GarbageBox>(boxes[0].gameObject, "Type", 0);
         Scenes.Add<GarbageBox>(boxes[1].gameObject, "Type", 1);
-        var ends = new List<string>();
-        MessageCenter.AddMsgListener("PLAY_GAMEOVER_ANIM", m => ends.Add("end"));
+        List<string> ends = Stage.Ends();
         EngineHost.Frame();
 
         MessageCenter.DispatchMessage("ShowGarbageTips");
@@ -117,9 +114,7 @@ public class GarbagePowerTests
     public void TappedPowerItemsFillTheBarUntilTheLevelEnds()
     {
         Stage.Reset();
-        Scenes.Camera();
-        Scenes.Go("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        Scenes.Go("VoiceManager").AddComponent<VoiceManager>();
+        Stage.Basics();
         GameObject tips = Scenes.Go("Tips");
         GameObject all = Scenes.Go("All", tips.transform);
         UnityArmatureComponent tipsBone = Stage.Armature("Bone", all.transform);
@@ -153,8 +148,7 @@ public class GarbagePowerTests
         Scenes.Add<ButtonClickCtrl>(Scenes.Go("Click"), "CurLayer", (LayerMask)(1 << 9));
         GarbagePowerMgr mgr = Scenes.Add<GarbagePowerMgr>(Scenes.Go("Mgr"), "_powers", prefabs.ToArray(), "_points", points.ToArray(),
             "_btnArr", buttons.Select(b => b.gameObject).ToArray());
-        var ends = new List<string>();
-        MessageCenter.AddMsgListener("PLAY_GAMEOVER_ANIM", m => ends.Add("end"));
+        List<string> ends = Stage.Ends();
 
         MessageCenter.DispatchMessage("ShowPowerTips");
         Assert.True(all.activeSelf);

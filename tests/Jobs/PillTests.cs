@@ -25,9 +25,7 @@ public class PillTests
 
     public static void Build()
     {
-        Scenes.Camera();
-        Scenes.Go("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        Scenes.Go("VoiceManager").AddComponent<VoiceManager>();
+        Stage.Basics();
         Sprite sprite = Resources.Load<Sprite>("LanguageLocalization/Sprites/CNSprite/UI/暂停菜单");
         GameObject bg = Scenes.Go("BG");
         Scenes.Go("Tile0", bg.transform, 0, 0);

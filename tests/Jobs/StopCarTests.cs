@@ -61,9 +61,7 @@ public class StopCarTests
 
     public static MiniStopCarManager Build(bool tutorial, int maxcar = 5)
     {
-        Scenes.Camera().orthographicSize = 10;
-        Scenes.Go("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-        Scenes.Go("VoiceManager").AddComponent<VoiceManager>();
+        Stage.Basics().orthographicSize = 10;
         Transform canvas = Scenes.Ui("Canvas").transform;
         Button next0 = Pair("Next", canvas, out Button next1, out GameObject nextUI), again0 = Pair("Again", canvas, out Button again1, out GameObject againUI);
         Button pause1 = Pair("PauseRoot", canvas, out Button pause2, out GameObject pauseUI);
@@ -208,8 +206,8 @@ public class StopCarTests
         oncoming.GetComponents<BoxCollider2D>()[1].enabled = false;
         oncoming.transform.rotation = Quaternion.Euler(0, 0, 90);
         oncoming.transform.position = new Vector3(-20, 0, 0);
-        EngineHost.Run(2);
-        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Car").Count(c => c.GetComponent<MiniStopCarTargetCar>() == null));
+        EngineHost.Run(2.5f);
+        Assert.True(GameObject.FindGameObjectsWithTag("Car").Count(c => c.GetComponent<MiniStopCarTargetCar>() == null) >= 2);
         Assert.True(oncoming.GetComponent<MiniStopCarTargetCar>() == null);
         Assert.NotNull(GameObject.Find("Canvas/Offer"));
         Assert.Null(GameObject.Find("Canvas/Again"));

@@ -26,17 +26,6 @@ public class TreeTests
         return go;
     }
 
-    private static void Drag(GameObject item, Vector2 to)
-    {
-        EngineHost.Press(item.transform.position);
-        EngineHost.Frame();
-        EngineHost.MoveTo(to);
-        EngineHost.Frame();
-        EngineHost.Frame();
-        EngineHost.Release();
-        EngineHost.Frame();
-    }
-
     [Fact]
     public void PlantingWateringSunsAndPestsGrowTheTreeToTheEnd()
     {
@@ -71,15 +60,14 @@ public class TreeTests
         catchInsect.SetActive(false);
         Scenes.Add<TreeMgr>(Scenes.Go("TreeMgr"), "_dropSeed", bag, "_dropWater", can, "_waterGo", water, "_treeBone", tree, "_preSun", sunPrefab,
             "_goInsect", insect, "_goCatchInsect", catchInsect);
-        var ends = new List<string>();
-        MessageCenter.AddMsgListener("PLAY_GAMEOVER_ANIM", m => ends.Add("end"));
+        List<string> ends = Stage.Ends();
         EngineHost.Frame();
 
-        Drag(bag, rock.transform.position);
+        Stage.DragTo(bag, rock.transform.position);
         Assert.NotNull(GameObject.Find("error"));
         EngineHost.Run(1);
         Assert.Equal(new Vector3(6, 0, 0), bag.transform.position);
-        Drag(bag, soil.transform.position);
+        Stage.DragTo(bag, soil.transform.position);
         EngineHost.Run(0.75f);
         Assert.Equal("Plant", Stage.Anim(soil.GetComponent<UnityArmatureComponent>()));
         EngineHost.Run(0.8f);
@@ -87,7 +75,7 @@ public class TreeTests
         Assert.False(bag.activeSelf);
         Assert.True(can.activeSelf);
 
-        Drag(can, pot.transform.position);
+        Stage.DragTo(can, pot.transform.position);
         EngineHost.Run(2.7f);
         Assert.False(water.activeSelf);
         Assert.Equal("Step1ToStep2", Stage.Anim(tree));
@@ -119,7 +107,7 @@ public class TreeTests
 
         foreach (GameObject pest in pests)
         {
-            Drag(bird, pest.transform.position);
+            Stage.DragTo(bird, pest.transform.position);
             Assert.Equal("Eat", Stage.Anim(bird.GetComponentInChildren<UnityArmatureComponent>()));
             Assert.Equal("Hit", Stage.Anim(pest.GetComponent<UnityArmatureComponent>()));
             EngineHost.Run(1.7f);

@@ -97,6 +97,7 @@ public class NinjaManager : MonoBehaviour
         Singleton<AudioManager>.Instance.PlayBGM("背景");
         _isDrag = true;
         Debug.Log(index);
+        _index = index;
         float time = 0;
         int maxEnemy = 0;
         switch (index)
@@ -148,7 +149,6 @@ public class NinjaManager : MonoBehaviour
         _level = Instantiate(_levels[index]);
         _level.GetComponent<NinjaLevel>().SetStartLevel(time, maxEnemy);
         _player = _level.transform.Find("玩家").gameObject;
-        _index = index;
 
     }
 

@@ -57,7 +57,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go._components)
                 {
-                    if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)) return c;
+                    if (type.IsInstanceOfType(c)) return c;
                 }
             }
             return null;

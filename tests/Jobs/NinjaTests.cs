@@ -139,7 +139,6 @@ public class NinjaTests
         Stage.Reset();
         LanguageLocalization.SetLanguage("Chinese");
         PlayerPrefs.SetInt("NinjaLevel3", 3);
-        NinjaTips.TipsBool = false;
         Stage.Load("忍者小游戏", () => Build(true));
         EngineHost.Frame();
         UnityArmatureComponent vs = GameObject.Find("Canvas").GetComponent<NinjaUI>().Chinese[3].GetComponent<UnityArmatureComponent>();

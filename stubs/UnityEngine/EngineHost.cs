@@ -128,7 +128,15 @@ namespace UnityEngine
             if (!go.activeInHierarchy) return;
             foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
             {
-                if (!(h is Behaviour b) || b.enabled) h.OnPointerClick(new PointerEventData());
+                if (h is Behaviour b && !b.enabled) continue;
+                try
+                {
+                    h.OnPointerClick(new PointerEventData());
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
         }
 

@@ -27,7 +27,7 @@ public class LanguageTests
     {
         Stage.Reset();
         Stage.Load("游戏入口", () => BuildEntrance(LanguageMgr.Language.Chinese));
-        Stage.Builders["游戏入口"] = () => BuildEntrance(LanguageMgr.Language.English);
+        Stage.Builders["游戏入口"] = () => BuildEntrance(LanguageMgr.Language.Chinese);
         EngineHost.Frame();
         Assert.True(GameObject.Find("Canvas/CN").GetComponent<Toggle>().isOn);
         Assert.Equal("种树", LanguageLocalization.GetLanguage("种树"));
@@ -56,6 +56,11 @@ public class LanguageTests
         Assert.Equal("Target Cars", GameObject.Find("Canvas/目标车辆").GetComponent<Text>().text);
         Assert.NotSame(cnPause, GameObject.Find("Canvas/Pill2").GetComponent<Image>().sprite);
         Assert.Same(LanguageLocalization.GetSprite("暂停"), GameObject.Find("Canvas/Pill2").GetComponent<Image>().sprite);
+        EngineHost.Click(GameObject.Find("Canvas/CN"));
+        EngineHost.Run(0.1f);
+        Assert.Equal(3, Stage.Loaded.Count);
+        Assert.Equal("种树", LanguageLocalization.GetLanguage("种树"));
+        Assert.Equal("目标车辆", GameObject.Find("Canvas/目标车辆").GetComponent<Text>().text);
         Assert.Empty(EngineHost.Errors);
     }
 }

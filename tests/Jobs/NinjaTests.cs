@@ -252,8 +252,8 @@ public class NinjaTests
         EngineHost.Run(0.6f);
         Assert.Equal(2.4f, player.transform.position.x, 1);
         Assert.Equal("Idle", Stage.Anim(player.GetComponentInChildren<UnityArmatureComponent>()));
-        EngineHost.Run(4);
-        Assert.NotNull(GameObject.Find("CatLevel(Clone)/南瓜怪(Clone)"));
+        EngineHost.Run(9);
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemy").Count(e => e.name == "南瓜怪(Clone)"));
         Object.Destroy(GameObject.Find("CatLevel(Clone)"));
         EngineHost.Frame();
 

@@ -142,6 +142,10 @@ public class PillTests
         GameObject player = GameObject.Find("Player");
         PillManager.Instance()._watchVideoContinue = true;
         EngineHost.Frame();
+        At(Place("Star", "Star", 0, 0), player.transform.position.x + 1, 2);
+        EngineHost.Run(0.5f);
+        Assert.Equal(1, PlayerPrefs.GetInt("PillStar"));
+        Assert.Equal("1", Txt("Stars").text);
         EngineHost.Click(GameObject.Find("Canvas/Pro"));
         Assert.Equal("0", Txt("Pro/数量").text);
         Assert.True(GameObject.Find("Player/Shield") != null);
@@ -198,7 +202,8 @@ public class PillTests
         EngineHost.Click(GameObject.Find("Canvas/PauseBtn"));
         Assert.False(player.activeSelf);
         EngineHost.Run(0.5f);
-        Assert.NotNull(GameObject.Find("Canvas/MapPoint"));
+        Image bar = GameObject.Find("Canvas/MapPoint/Bar").GetComponent<Image>();
+        Assert.Equal(bar.sprite.texture.width, bar.GetComponent<RectTransform>().sizeDelta.x);
         EngineHost.Click(GameObject.Find("Canvas/MallBtn"));
         EngineHost.Frame();
         foreach (string buy in new[] { "BuyInv", "BuyDec", "BuyPro" }) EngineHost.Click(GameObject.Find("Canvas/Mall/" + buy));

@@ -90,6 +90,19 @@ public class StopCarTests
             "_level", Map("Map0", tutorial, manager.transform, 6), "_points", points, "_maxcar", maxcar, "_uiTexiao", fx, "_texiao", fx, "_tipsDB", tipsDB);
     }
 
+    /// <summary>Sends a car without its distance sensor head-on into the leading car.</summary>
+    private static void Crash()
+    {
+        GameObject lead = GameObject.FindGameObjectsWithTag("Car").Where(c => c.GetComponent<MiniStopCarTargetCar>() != null)
+            .OrderByDescending(c => c.transform.position.x).First();
+        GameObject oncoming = Object.Instantiate(CarPrefab());
+        oncoming.GetComponents<BoxCollider2D>()[1].enabled = false;
+        oncoming.transform.rotation = Quaternion.Euler(0, 0, 90);
+        oncoming.transform.position = lead.transform.position + new Vector3(6, 0, 0);
+        EngineHost.Run(2.5f);
+        Assert.True(lead.GetComponent<MiniStopCarTargetCar>() == null && oncoming.GetComponent<MiniStopCarTargetCar>() == null);
+    }
+
     private static void AddTips()
     {
         Transform tips = Scenes.Go("Tips").transform;
@@ -202,19 +215,25 @@ public class StopCarTests
         });
         LanguageLocalization.SetLanguage("Chinese");
         EngineHost.Run(1);
-        GameObject oncoming = Object.Instantiate(CarPrefab());
-        oncoming.GetComponents<BoxCollider2D>()[1].enabled = false;
-        oncoming.transform.rotation = Quaternion.Euler(0, 0, 90);
-        oncoming.transform.position = new Vector3(-20, 0, 0);
-        EngineHost.Run(2.5f);
-        Assert.True(GameObject.FindGameObjectsWithTag("Car").Count(c => c.GetComponent<MiniStopCarTargetCar>() == null) >= 2);
-        Assert.True(oncoming.GetComponent<MiniStopCarTargetCar>() == null);
+        Crash();
         Assert.NotNull(GameObject.Find("Canvas/Offer"));
         Assert.Null(GameObject.Find("Canvas/Again"));
+        EngineHost.Click(GameObject.Find("Canvas/Offer/No"));
+        EngineHost.Run(1.1f);
+        Assert.NotNull(GameObject.Find("Canvas/Again"));
+        EngineHost.Click(GameObject.Find("Canvas/Again/A"));
+        EngineHost.Run(1);
+        Assert.Equal(2, Stage.Loaded.Count);
+        Crash();
+        Assert.NotNull(GameObject.Find("Canvas/Offer"));
         WatchVideoContinue.Instance.AfterVideoBasketBall();
         EngineHost.Run(1.5f);
         Assert.Null(GameObject.Find("Manager/Map0"));
         Assert.NotNull(GameObject.Find("Manager/Map0(Clone)/车流出生点/Car(Clone)"));
+        Crash();
+        Assert.Null(GameObject.Find("Canvas/Offer"));
+        EngineHost.Run(1.1f);
+        Assert.NotNull(GameObject.Find("Canvas/Again"));
 
         EngineHost.Click(GameObject.Find("Canvas/Pause"));
         EngineHost.Run(0.2f);

@@ -8,6 +8,7 @@ using System.Reflection;
 using DragonBones;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -96,6 +97,19 @@ public static unsafe class Stage
         EngineHost.Frame();
         EngineHost.Release();
         EngineHost.Frame();
+    }
+
+    /// <summary>The mini-games' video-continue offer ("Offer" under the canvas, hidden) with a countdown of the given seconds.</summary>
+    public static void VideoOffer(Transform canvas, int countdown)
+    {
+        GameObject offer = Scenes.Ui("Offer", canvas);
+        Image text = Scenes.Ui<Image>("Text", Scenes.Ui("Board", offer.transform).transform);
+        text.transform.parent.gameObject.AddComponent<Image>();
+        Scenes.Add<WatchVideoContinue>(Scenes.Go("Video"), "_continueUI", offer, "_continuebtn", Scenes.Button("Yes", offer.transform),
+            "_exitBtn", Scenes.Button("No", offer.transform), "_textIsChinese", text, "_showloadfailUI", Scenes.Go("LoadFail"),
+            "_showloadfailbtn", Scenes.Button("LoadFailBtn", offer.transform), "_reciprocalUI", Scenes.Ui<Image>("Count", offer.transform),
+            "_reciprocalPres", new Sprite[countdown], "_jingGao", Scenes.Ui<Image>("Warn", offer.transform), "_TV", Scenes.Go("TV").transform);
+        offer.SetActive(false);
     }
 
     /// <summary>The hint hand (Finger_Tips) with its child Finger and its Animation.</summary>

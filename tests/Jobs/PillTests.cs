@@ -69,14 +69,7 @@ public class PillTests
         Scenes.Add<PillPause>(Scenes.Ui("Pause", canvas), "_pausebtn", Scenes.Button("PauseBtn", canvas),
             "_images", new[] { Scenes.Ui<Image>("Dim", canvas), Scenes.Ui<Image>("Board", canvas) }, "_continuebtn", Scenes.Button("Continue", canvas),
             "_returnbtn", Scenes.Button("Return", canvas), "_mallBtn", Scenes.Button("MallBtn", canvas), "_mall", mall, "_player", player, "_mapPoint", mapPoint);
-        GameObject offer = Scenes.Ui("Offer", canvas);
-        Image text = Scenes.Ui<Image>("Text", Scenes.Ui("Board", offer.transform).transform);
-        text.transform.parent.gameObject.AddComponent<Image>();
-        Scenes.Add<WatchVideoContinue>(Scenes.Go("Video"), "_continueUI", offer, "_continuebtn", Scenes.Button("Yes", offer.transform),
-            "_exitBtn", Scenes.Button("No", offer.transform), "_textIsChinese", text, "_showloadfailUI", Scenes.Go("LoadFail"),
-            "_showloadfailbtn", Scenes.Button("LoadFailBtn", canvas), "_reciprocalUI", Scenes.Ui<Image>("Count", canvas),
-            "_reciprocalPres", new Sprite[3], "_jingGao", Scenes.Ui<Image>("Warn", canvas), "_TV", Scenes.Go("TV").transform);
-        offer.SetActive(false);
+        Stage.VideoOffer(canvas, 3);
         GameObject hand = Scenes.Go("Hand");
         hand.AddComponent<UnityEngine.Animation>();
         hand.SetActive(false);

@@ -98,6 +98,7 @@ public class StopCarTests
         GameObject oncoming = Object.Instantiate(CarPrefab());
         oncoming.GetComponents<BoxCollider2D>()[1].enabled = false;
         oncoming.transform.rotation = Quaternion.Euler(0, 0, 90);
+        oncoming.transform.parent = lead.transform.parent;
         oncoming.transform.position = lead.transform.position + new Vector3(6, 0, 0);
         EngineHost.Run(2.5f);
         Assert.True(lead.GetComponent<MiniStopCarTargetCar>() == null && oncoming.GetComponent<MiniStopCarTargetCar>() == null);
@@ -204,14 +205,7 @@ public class StopCarTests
         Stage.Load("miniStopCarSmallGame", () =>
         {
             Build(false)._watchVideoContinue = true;
-            GameObject offer = Scenes.Ui("Offer", GameObject.Find("Canvas").transform);
-            Image text = Scenes.Ui<Image>("Text", Scenes.Ui("Board", offer.transform).transform);
-            text.transform.parent.gameObject.AddComponent<Image>();
-            Scenes.Add<WatchVideoContinue>(Scenes.Go("Video"), "_continueUI", offer, "_continuebtn", Scenes.Button("Yes", offer.transform),
-                "_exitBtn", Scenes.Button("No", offer.transform), "_textIsChinese", text, "_showloadfailUI", Scenes.Go("LoadFail"),
-                "_showloadfailbtn", Scenes.Button("LoadFailBtn", offer.transform), "_reciprocalUI", Scenes.Ui<Image>("Count3", offer.transform),
-                "_reciprocalPres", new Sprite[1], "_jingGao", Scenes.Ui<Image>("Warn", offer.transform), "_TV", Scenes.Go("TV").transform);
-            offer.SetActive(false);
+            Stage.VideoOffer(GameObject.Find("Canvas").transform, 1);
         });
         LanguageLocalization.SetLanguage("Chinese");
         EngineHost.Run(1);

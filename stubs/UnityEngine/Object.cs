@@ -116,7 +116,7 @@ namespace UnityEngine
         internal void RefreshEnabled()
         {
             bool on = _gameObject.activeInHierarchy && enabled;
-            if (on && !_awoken)
+            if (_gameObject.activeInHierarchy && !_awoken)
             {
                 _awoken = true;
                 Engine.Send(this, "Awake");

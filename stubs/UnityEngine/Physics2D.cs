@@ -83,11 +83,11 @@ namespace UnityEngine
         public float gravityScale = 1;
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public float mass = 1;
 
+        /// <summary>One fixed step of the force on a body of unit mass.</summary>
         public void AddForce(Vector2 force)
         {
-            if (bodyType == RigidbodyType2D.Dynamic) velocity = velocity + force * (Time.FixedDeltaTime / mass);
+            if (bodyType == RigidbodyType2D.Dynamic) velocity = velocity + force * Time.FixedDeltaTime;
         }
 
         public void Sleep() => velocity = Vector2.zero;

@@ -249,6 +249,16 @@ namespace DG.Tweening
             return from + new Vector3(Wrap(to.x - from.x), Wrap(to.y - from.y), Wrap(to.z - from.z));
         }
 
+        /// <summary>Tweens one axis (0 = x, 1 = y) and leaves the others to whatever else moves them.</summary>
+        internal static Tweener Axis(object target, float duration, Func<Vector3> get, Action<Vector3> set, int axis, float end) =>
+            Float(target, duration, () => axis == 0 ? get().x : get().y, a =>
+            {
+                Vector3 v = get();
+                if (axis == 0) v.x = a;
+                else v.y = a;
+                set(v);
+            }, end);
+
         internal static Tweener Alpha(object target, float duration, Func<Color> get, Action<Color> set, float end) =>
             Float(target, duration, () => get().a, a =>
             {
@@ -264,19 +274,19 @@ namespace DG.Tweening
             Tweens.Vector(target, duration, () => target.position, v => target.position = v, _ => endValue);
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration) =>
-            Tweens.Vector(target, duration, () => target.position, v => target.position = v, f => new Vector3(endValue, f.y, f.z));
+            Tweens.Axis(target, duration, () => target.position, v => target.position = v, 0, endValue);
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration) =>
-            Tweens.Vector(target, duration, () => target.position, v => target.position = v, f => new Vector3(f.x, endValue, f.z));
+            Tweens.Axis(target, duration, () => target.position, v => target.position = v, 1, endValue);
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
             Tweens.Vector(target, duration, () => target.localPosition, v => target.localPosition = v, _ => endValue);
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration) =>
-            Tweens.Vector(target, duration, () => target.localPosition, v => target.localPosition = v, f => new Vector3(endValue, f.y, f.z));
+            Tweens.Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue);
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration) =>
-            Tweens.Vector(target, duration, () => target.localPosition, v => target.localPosition = v, f => new Vector3(f.x, endValue, f.z));
+            Tweens.Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue);
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {

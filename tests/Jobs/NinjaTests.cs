@@ -267,6 +267,13 @@ public class NinjaTests
         EngineHost.Release();
         EngineHost.Frame();
         Assert.NotNull(GameObject.Find("小跳"));
+        float floor = player.transform.position.y, top = floor;
+        for (int i = 0; i < 30; i++)
+        {
+            EngineHost.Frame();
+            top = System.Math.Max(top, player.transform.position.y);
+        }
+        Assert.True(top > floor + 2, "the ninja rose to " + top + " from " + floor);
         EngineHost.Run(1);
         Assert.True(GameObject.Find("SushiLevel(Clone)/Shadow/烟雾").GetComponent<ParticleSystem>().isPlaying);
         Object.Destroy(GameObject.Find("SushiLevel(Clone)"));

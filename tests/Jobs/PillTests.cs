@@ -101,7 +101,10 @@ public class PillTests
         Assert.Equal("1", Txt("Stars").text);
         Assert.Equal(1, PlayerPrefs.GetInt("PillStar"));
         EngineHost.Tap(new Vector2(player.transform.position.x, 0));
-        EngineHost.Run(0.3f);
+        float x = player.transform.position.x;
+        EngineHost.Run(0.1f);
+        Assert.True(player.transform.position.x > x + 0.3f, "the ball stalled at " + player.transform.position.x + " from " + x);
+        EngineHost.Run(0.2f);
         Assert.Equal(-2, player.transform.position.y, 2);
         EngineHost.Run(2.5f);
         Assert.True(int.Parse(Txt("Length").text) >= 2);

@@ -41,10 +41,10 @@ public static class Program
         for (int i = 0; i < levels.Length; i++)
         {
             Console.WriteLine("== Level " + Scenes.Levels[i] + ": Level" + (i + 1) + " = " + PlayerPrefs.GetInt("Level" + (i + 1)) +
-                ", animation " + (levels[i].animation.lastAnimationName ?? "none (locked)"));
+                ", animation " + (levels[i].animation.lastAnimationName ?? "none (not finished yet)"));
         }
 
-        EngineHost.Tap(levels[3].transform.position);
+        EngineHost.Tap(levels[Array.IndexOf(Scenes.Levels, "种树")].transform.position);
         while (current != "种树" && Time.time < 120) EngineHost.Frame();
         Console.WriteLine("== Level scene loaded: " + SceneManager.GetActiveScene().name);
         return current == "种树" && EngineHost.Errors.Count == 0 ? 0 : 1;

@@ -1,3 +1,4 @@
+using System.Linq;
 using DragonBones;
 using UnityEngine;
 using Xunit;
@@ -14,18 +15,18 @@ public class LevelSelectTests
         Stage.Builders["SceneLoading"] = Scenes.Loading;
         Stage.Load("关卡选择", () => select = Scenes.LevelSelect());
         var levels = Scenes.Get<UnityArmatureComponent[]>(select, "_levels");
+        string Lit(string animation) => string.Join(",", levels.Where(l => Stage.Anim(l) == animation).Select(l => l.name));
 
         EngineHost.Frame();
-        Assert.Equal("Unlock", Stage.Anim(levels[0]));
+        Assert.Equal("垃圾分类", Lit("Unlock"));
         Assert.True(GameObject.Find("Ps_Fog").GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal(GameObject.Find("垃圾分类").transform.position, GameObject.Find("Ps_Fog").transform.position);
         EngineHost.Run(1);
         Assert.Equal(2, PlayerPrefs.GetInt("Level1"));
-        Assert.Equal("Step2", Stage.Anim(levels[0]));
-        Assert.Equal("Step2", Stage.Anim(levels[1]));
-        Assert.Null(Stage.Anim(levels[2]));
+        Assert.Equal("垃圾分类,太阳能汽车", Lit("Step2"));
         Assert.Equal("Change60", Stage.Anim(Scenes.Get<UnityArmatureComponent>(select, "_earthDB")));
 
-        EngineHost.Tap(levels[3].transform.position);
+        EngineHost.Tap(GameObject.Find("种树").transform.position);
         EngineHost.Run(2.7f);
         Assert.Equal(3, Camera.main.orthographicSize, 2);
         Assert.Equal("关卡选择", Stage.ActiveScene);

@@ -37,6 +37,11 @@ public class AudioManager : Singleton<AudioManager>
     /// </summary>
     private List<AudioData> listEffectPool = new List<AudioData>();
     private List<AudioData> listVoicePool = new List<AudioData>();
+    /// <summary>
+    /// The free timer last started for each pooled source; a stop ends it, so that it can't free
+    /// the source after a later play has taken it.
+    /// </summary>
+    private Dictionary<GameObject, Coroutine> dicTimer = new Dictionary<GameObject, Coroutine>();
 
     private float defaultBGMVolume = 0.4f;
     private float defaultEffectVolume = 1.0f;
@@ -217,6 +222,8 @@ public class AudioManager : Singleton<AudioManager>
         foreach(AudioData data in listEffectPool) {
             if(data.obj.name == effectName) {
                 data.audio.Stop();
+                Coroutine timer;
+                if(dicTimer.TryGetValue(data.obj, out timer)) StopCoroutine(timer);
                 data.obj.SetActive(false);
                 return true;
             }
@@ -227,7 +234,8 @@ public class AudioManager : Singleton<AudioManager>
     public void StopAllEffectAndVoice() {
         int i = listEffectPool.Count;
         // Walks both pools backwards and deactivates every entry, playing or not, so all sources
-        // become free.
+        // become free and no timer is left to free them again.
+        StopAllCoroutines();
         while(--i >= 0) {
             listEffectPool[i].audio.Stop();
             listEffectPool[i].obj.SetActive(false);
@@ -270,7 +278,7 @@ public class AudioManager : Singleton<AudioManager>
                     // Non-looping sounds free themselves after the clip's length; looping ones
                     // stay active until StopEffect or StopAllEffectAndVoice.
                     if(!loop) {
-                        StartCoroutine(InitEffectAudio(ac.length, data));
+                        dicTimer[data.obj] = StartCoroutine(InitEffectAudio(ac.length, data));
                     }
                     played = true;
                     return data.audio;
@@ -288,7 +296,7 @@ public class AudioManager : Singleton<AudioManager>
                 data.audio.Play();
                 listEffectPool.Add(data);
                 if(!loop) {
-                    StartCoroutine(InitEffectAudio(ac.length, data));
+                    dicTimer[data.obj] = StartCoroutine(InitEffectAudio(ac.length, data));
                 }
                 played = true;
                 DontDestroyOnLoad(data.obj);
@@ -336,7 +344,7 @@ public class AudioManager : Singleton<AudioManager>
                     data.audio.volume = PlayerPrefs.GetFloat("VoiceVolume");
                     data.audio.loop = false;
                     data.audio.Play();
-                    StartCoroutine(InitEffectAudio(ac.length, data));
+                    dicTimer[data.obj] = StartCoroutine(InitEffectAudio(ac.length, data));
                     playAc = true;
                     return data.audio;
                 }
@@ -352,7 +360,7 @@ public class AudioManager : Singleton<AudioManager>
                 data.audio.volume = PlayerPrefs.GetFloat("VoiceVolume");
                 data.audio.Play();
                 listVoicePool.Add(data);
-                StartCoroutine(InitEffectAudio(ac.length, data));
+                dicTimer[data.obj] = StartCoroutine(InitEffectAudio(ac.length, data));
                 playAc = true;
                 DontDestroyOnLoad(data.obj);
                 return data.audio;

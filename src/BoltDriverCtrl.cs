@@ -39,6 +39,7 @@ public class BoltDriverCtrl : ItemCtrlBase
                     Singleton<Finger_Tips>.Instance.CloseFinger();
                 }
                 IsFail = false;
+                break;
             }
             else
             {

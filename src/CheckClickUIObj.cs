@@ -8,7 +8,7 @@ public static class CheckClickUIObj
 {
     public static bool CheckIsClickUIObj()
     {
-        if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId)) {
+        if (Input.touchCount > 1 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId)) {
             return true;
         } else {
             return false;

@@ -28,6 +28,11 @@ public class CommonProgress1 : MonoBehaviour
     private Transform _dir;
 
     public float Speed = 5;
+    /// <summary>
+    /// The last sprite this bar cut, destroyed when the next one replaces it; the first sprite is
+    /// an asset and stays.
+    /// </summary>
+    private Sprite _madeSprite;
     private void Awake()
     {
         Instance = this;
@@ -103,6 +108,8 @@ public class CommonProgress1 : MonoBehaviour
         width = width <= 0 ? 1 : width;
         width = width >= sprite.width ? sprite.width : width;
         Sprite sp = Sprite.Create(sprite, new Rect(0, 0, width, height), new Vector2(0.5F, 0.5F));
+        if (_madeSprite != null) Destroy(_madeSprite);
+        _madeSprite = sp;
         _img.sprite = sp;
         _img.SetNativeSize();
     }
@@ -115,6 +122,8 @@ public class CommonProgress1 : MonoBehaviour
         height = height >= sprite.height ? sprite.height : height;
         // The pivot is at the bottom centre, so the bar grows upward from a fixed base.
         Sprite sp = Sprite.Create(sprite, new Rect(0, 0, width, height), new Vector2(0.5F, 0));
+        if (_madeSprite != null) Destroy(_madeSprite);
+        _madeSprite = sp;
         _sr.sprite = sp;
 
     }

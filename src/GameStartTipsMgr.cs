@@ -85,9 +85,8 @@ public class GameStartTipsMgr : MonoBehaviour
     private void OnItemShow()
     {
         _index++;
-        // The score fill starts once _index reaches one less than the item count, for example
-        // after the second of three punches.
-        if (_index >= _items.Length - 1)
+        // The score fill starts once, when the last item's punch ends.
+        if (_index == _items.Length)
         {
             StartCoroutine(SetScoreCircle());
         }

@@ -82,6 +82,7 @@ public class ItemCtrlBase : MonoBehaviour
                 }
                 //防止在播错误音效的过程中播了正确的音效
                 IsFail = false;
+                break;
             }
             else
                 IsFail = true;

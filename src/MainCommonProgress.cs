@@ -19,6 +19,11 @@ public class MainCommonProgress : MonoBehaviour
     private float _targetProgress;
     public float _curProgress;
     public float Speed = 5.0f;
+    /// <summary>
+    /// The last sprite this bar cut, destroyed when the next one replaces it; the first sprite is
+    /// an asset and stays.
+    /// </summary>
+    private Sprite _madeSprite;
 
     private void Awake()
     {
@@ -83,6 +88,8 @@ public class MainCommonProgress : MonoBehaviour
         xPos = xPos >= texture.width ? texture.width : xPos;
 
         Sprite newSprite = Sprite.Create(texture, new Rect(0,0,xPos,yPos), new Vector2(0.5f,0.5f));
+        if (_madeSprite != null) Destroy(_madeSprite);
+        _madeSprite = newSprite;
         _img.sprite = newSprite;
         
         _img.SetNativeSize();
@@ -101,6 +108,8 @@ public class MainCommonProgress : MonoBehaviour
 
         // A bottom-centre pivot keeps the base still while the height changes.
         Sprite newSprite = Sprite.Create(texture, new Rect(0,0,xPos,yPos), new Vector2(0.5f,0f));
+        if (_madeSprite != null) Destroy(_madeSprite);
+        _madeSprite = newSprite;
         _sr.sprite = newSprite;
     }
 

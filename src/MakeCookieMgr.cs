@@ -86,7 +86,7 @@ public class MakeCookieMgr : MonoBehaviour
     void OnMachineTouch(MessageEntity msgEntity)
     {
 
-        if (_isPlaying)
+        if (_isPlaying || _touchCount >= 3)
         {
             return;
         }

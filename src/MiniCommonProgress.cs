@@ -26,6 +26,10 @@ public class MiniCommonProgress : MonoBehaviour
     public float Speed = 5f;
     public bool IsUI;
     public float MaxProgress;
+    /// <summary>
+    /// 上一次裁出的图片，换下时销毁；最初的图片是资源，不销毁
+    /// </summary>
+    private Sprite _madeSprite;
     // Use this for initialization
     void Awake()
     {
@@ -81,6 +85,8 @@ public class MiniCommonProgress : MonoBehaviour
         tempWidth = tempWidth <= 0 ? 1 : tempWidth;
         tempWidth = tempWidth >= texture.width ? texture.width : tempWidth;
         Sprite tempSprite = Sprite.Create(texture, new Rect(0f, 0f, tempWidth, tempHeight), new Vector2(0.5f, 0.5f));
+        if (_madeSprite != null) Destroy(_madeSprite);
+        _madeSprite = tempSprite;
         _img.sprite = tempSprite;
         _img.SetNativeSize();
     }
@@ -94,6 +100,8 @@ public class MiniCommonProgress : MonoBehaviour
         tempHeight = tempHeight <= 0 ? 1 : tempHeight;
         tempHeight = tempHeight >= texture.height ? texture.height : tempHeight;
         Sprite tempSprite = Sprite.Create(texture, new Rect(0f, 0f, tempWidth, tempHeight), new Vector2(0.5f, 0f));
+        if (_madeSprite != null) Destroy(_madeSprite);
+        _madeSprite = tempSprite;
         _sr.sprite = tempSprite;
     }
 

@@ -110,7 +110,7 @@ public class MiniStopCarManager : MonoBehaviour
         _level = Instantiate(_levels[_levelindex]);
         _level.transform.parent = transform;
         _level.transform.Find("车流出生点").
-            GetComponent<MiniStopCarPlaceOfBirth>().SetTimeMax(10 / PlayerPrefs.GetInt("StopCarLevel"));     //生成车的间隔时间
+            GetComponent<MiniStopCarPlaceOfBirth>().SetTimeMax(10 / Mathf.Max(1, PlayerPrefs.GetInt("StopCarLevel")));     //生成车的间隔时间
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ public class MiniStopCarManager : MonoBehaviour
             VoiceManager.Instance.PlayVoices("等待的车辆太多了");             //语音
         }
 
-        if (_waitCar > PlayerPrefs.GetInt("StopWaitCar"))     //判定并且失败
+        if (_waitCar > PlayerPrefs.GetInt("StopWaitCar", _maxWaitCar))     //判定并且失败
         {
             Fail();                                          //失败判定
         }

@@ -21,7 +21,7 @@ public class MiniStopCarTrafficLight : MonoBehaviour
 
     private bool CheckIsClickUIObj()
     {
-        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
+        if (Input.touchCount > 1 && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
                && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId))//触摸状态下点击UI
         {
             return true;

@@ -44,7 +44,8 @@ public class NinjaScrollRect : MonoBehaviour,IBeginDragHandler,IDragHandler
                Pages = 2;
            }
            transform.position = CurrentPos;
-           posX = transform.localPosition.x;
+           posX = 750 - 750 * Pages;
+           transform.DOLocalMoveX(posX, 0.4f);
            SetPages();
        });
     }

@@ -143,5 +143,6 @@ public class PillManager : MonoBehaviour
     {
         Debug.Log("删除单利");
         MessageCenter.RemoveMsgListener("PillWatchVideoExit", SetAgainUIWatchVideo);
+        MessageCenter.RemoveMsgListener("CloseWatchVideo", CloseWatchVideo);
     }
 }

@@ -134,6 +134,7 @@ public class SelectGarbage : MonoBehaviour {
             {
                 Destroy(_itemList[i].gameObject);
             }
+            _itemList.Clear();
             Debug.Log("完成一类");
         });
 
@@ -153,6 +154,7 @@ public class SelectGarbage : MonoBehaviour {
                 _itemList[i].GetComponentInChildren<ParticleSystem>().Clear();
                 Debug.Log(_itemList[i].GetComponentInChildren<ParticleSystem>());
             }
+            _itemList.Clear();
         }
         _itemCount = 0;
     }

@@ -19,6 +19,8 @@ public class SunCtrl : MonoBehaviour
         {
             SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1.5f, () =>
             {
+                // A sun tapped or grounded in the meantime is gone.
+                if (this == null) return;
                 this.GetComponent<Rigidbody2D>().Sleep();
                 this.GetComponent<Rigidbody2D>().gravityScale = 0.1f;
                 this.GetComponent<Rigidbody2D>().AddForce(Vector2.down);

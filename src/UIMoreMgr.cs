@@ -42,6 +42,11 @@ public class UIMoreMgr : MonoBehaviour {
         _btn.onClick.AddListener(() => {
             Singleton<AudioManager>.Instance.PlayEffect("按钮", false);
             _isShow = !_isShow;
+            for (int i = 0; i < _Items.Length; i++)
+            {
+                // A quick second tap ends the running tweens, so the newer ones alone set the items.
+                DG.Tweening.ShortcutExtensions.DOKill(_Items[i]);
+            }
             if (_isShow)
             {
                 for (int i = 0; i < _Items.Length; i++)

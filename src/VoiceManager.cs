@@ -103,6 +103,12 @@ public class VoiceManager : MonoBehaviour {
             IsFinishEffect = false;
             StartCoroutine(DelayCallBack1(this._voiceSource.clip.length , voiceNames));
         }
+        else
+        {
+            //没有这个音效就跳过，让序列照常播完
+            _index++;
+            PlayVoices(voiceNames);
+        }
     }
 
     IEnumerator DelayCallBack1(float time, string[] voiceNames)

@@ -212,6 +212,7 @@ namespace UnityEngine
     {
         public static float Abs(float f) => Math.Abs(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+        public static int Max(int a, int b) => Math.Max(a, b);
         internal static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
     }
 

@@ -27,7 +27,11 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static Touch GetTouch(int index) => new Touch { fingerId = index };
+        /// <summary>The pointer is one finger, on the screen from its press to the frame of its release.</summary>
+        public static int touchCount => down || held || up ? 1 : 0;
+
+        public static Touch GetTouch(int index) =>
+            index >= 0 && index < touchCount ? new Touch { fingerId = index } : throw new ArgumentException("Index out of bounds.");
         public static bool GetKeyDown(KeyCode key) => Keys.Contains(key);
 
         internal static void EndFrame()
@@ -126,7 +130,8 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
-        public static int GetInt(string key) => _values.TryGetValue(key, out object v) && v is int i ? i : 0;
+        public static int GetInt(string key) => GetInt(key, 0);
+        public static int GetInt(string key, int defaultValue) => _values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => _values[key] = value;
         public static float GetFloat(string key) => _values.TryGetValue(key, out object v) && v is float f ? f : 0;
         public static void SetFloat(string key, float value) => _values[key] = value;

@@ -116,7 +116,12 @@ public class CookieTests
         EngineHost.Run(1);
         Swipe(1, -1);
         Assert.Equal("Step11_SpoonLeft", Stage.Anim(bone));
+        int pours = 0;
+        bone.AddDBEventListener(EventObject.COMPLETE, (type, e) => pours++);
+        EngineHost.Run(1.1f);
+        Swipe(1, -1);
         EngineHost.Run(3.2f);
+        Assert.Equal(1, pours);
         Assert.Equal(new[] { "SceneLoading" }, Stage.Loaded);
         Assert.Equal("烘烤饼干", SceneMgr.Instance.SceneName);
         Assert.Empty(EngineHost.Errors);

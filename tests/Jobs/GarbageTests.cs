@@ -36,7 +36,7 @@ public class GarbageTests
         levels[1].SetActive(false);
         levels[2].SetActive(false);
         SelectGarbage[] items = { Item("A", 0, -3, levels[0].transform), Item("B", 0, -1, levels[0].transform), Item("C", 0, 1, levels[0].transform),
-            Item("D", 1, 3, levels[0].transform) };
+            Item("D", 1, 3, levels[0].transform), Item("E", 0, 5, levels[0].transform) };
         Scenes.Add<GarbageManager>(Scenes.Go("GarbageManager"), "_levels", levels);
         UnityArmatureComponent[] boxes = { Stage.Armature("Box0", null, -2, -4), Stage.Armature("Box1", null, 2, -4) };
         Scenes.Add<GarbageBox>(boxes[0].gameObject, "Type", 0);
@@ -65,7 +65,7 @@ public class GarbageTests
         EngineHost.Run(2);
         Assert.False(mask.activeSelf);
 
-        Drag(items[0], items[3]);
+        Drag(items[0], items[4], items[3]);
         Assert.True(items[3].GetComponent<Collider2D>().enabled);
         Assert.Equal(0.5f, items[3].transform.localScale.x, 2);
         Assert.True(items[0].GetComponent<Collider2D>().enabled);
@@ -79,7 +79,7 @@ public class GarbageTests
         Assert.Null(Stage.Anim(boxes[1]));
         EngineHost.Run(0.6f);
         Assert.True(items.Take(3).All(i => i == null));
-        Assert.True(items[3] != null);
+        Assert.True(items[3] != null && items[4] != null);
 
         for (int i = 1; i < 9; i++)
         {
@@ -190,6 +190,9 @@ public class GarbagePowerTests
         Assert.Single(ends);
         Assert.True(GameObject.FindGameObjectsWithTag("Power").Length <= flying);
         Assert.Equal(bar.sprite.texture.height, bar.sprite.rect.height);
+        Sprite shown = bar.sprite;
+        EngineHost.Frame();
+        Assert.True(shown == null && bar.sprite != null);
 
         Image img = Scenes.Ui<Image>("UiBar");
         img.sprite = bar.sprite;

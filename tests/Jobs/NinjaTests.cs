@@ -172,6 +172,15 @@ public class NinjaTests
         EngineHost.Run(0.6f);
         Assert.True(Btn("Select/Scroll/Page/Level6").interactable);
         Assert.False(Btn("Select/Scroll/Page/Level7").interactable);
+        // The page of level 6 shows, so a further drag to the left stays on that last page.
+        NinjaScrollRect pages = GameObject.Find("Canvas/Select/Scroll").GetComponent<NinjaScrollRect>();
+        EngineHost.Run(1);
+        EngineHost.MoveTo(Vector2.zero);
+        pages.OnBeginDrag(null);
+        EngineHost.MoveTo(new Vector2(-2, 0));
+        pages.OnDrag(null);
+        EngineHost.Run(0.6f);
+        Assert.Equal(1.5f, GameObject.Find("Canvas/Mark2").transform.localScale.x, 2);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -203,7 +203,7 @@ public class PillTests
         EngineHost.Click(GameObject.Find("Canvas/MallBtn"));
         EngineHost.Frame();
         foreach (string buy in new[] { "BuyInv", "BuyDec", "BuyPro" }) EngineHost.Click(GameObject.Find("Canvas/Mall/" + buy));
-        Assert.Equal(new[] { 1, 1, 0, 0 }, new[] { "PillInv", "PillDec", "PillPro", "PillStar" }.Select(PlayerPrefs.GetInt));
+        Assert.Equal(new[] { 1, 1, 0, 0 }, new[] { "PillInv", "PillDec", "PillPro", "PillStar" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Equal("0", Txt("Mall/MallStars").text);
         EngineHost.Click(GameObject.Find("Canvas/Mall/Exit"));
         Assert.Equal("1", Txt("Inv/数量").text);

@@ -60,9 +60,15 @@ public class SettingsTests
         Assert.False(first.isPlaying);
         Assert.Null(AudioManager.Instance.PlayEffect("没有的音效"));
         Assert.Contains("找不到音频文件没有的音效", Stage.Output.ToString());
+        EngineHost.Run(0.5f);
         AudioManager.Instance.PlayEffect("Click");
         AudioManager.Instance.StopAllEffectAndVoice();
         Assert.False(first.gameObject.activeSelf || second.gameObject.activeSelf);
+        EngineHost.Run(0.4f);
+        Assert.Same(first, AudioManager.Instance.PlayEffect("Click"));
+        // The timers of the effects stopped early don't free the source the later Click took.
+        EngineHost.Run(0.7f);
+        Assert.True(first.gameObject.activeSelf);
 
         VoiceManager voice = Scenes.Go("VoiceManager").AddComponent<VoiceManager>();
         AudioSource source = voice.GetComponent<AudioSource>();

@@ -133,7 +133,9 @@ public class StopCarTests
         });
         EngineHost.Frame();
         Assert.Equal(8, PlayerPrefs.GetInt("StopWaitCar"));
+        EngineHost.PointerOverUI = true;
         TapLight();
+        EngineHost.PointerOverUI = false;
         Assert.True(GameObject.Find("Manager/Map0/Light/Stop") != null);
         Assert.Equal("红灯", VoiceManager.Instance.GetComponent<AudioSource>().clip.name);
         EngineHost.Run(8);
@@ -200,8 +202,6 @@ public class StopCarTests
 
         Stage.Reset();
         Stage.Builders["SceneLoading"] = Scenes.Loading;
-        PlayerPrefs.SetInt("StopCarLevel", 1);
-        PlayerPrefs.SetInt("StopCarMaxCar", 5);
         Stage.Load("miniStopCarSmallGame", () =>
         {
             Build(false)._watchVideoContinue = true;
@@ -243,8 +243,6 @@ public class StopCarTests
     public void FirstLevelTeachesThePedestrianCrossingAndThanksThePlayer()
     {
         Stage.Reset();
-        // StopCar reads the waiting limit that the small game's first start saves.
-        PlayerPrefs.SetInt("StopWaitCar", 8);
         Stage.Load("StopCar", () =>
         {
             MiniStopCarManager m = Build(true, 1);

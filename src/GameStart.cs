@@ -25,8 +25,6 @@ public class GameStart : MonoBehaviour {
             AudioManager.Instance.PlayEffect("Click");
         });
     }
-	
-    static UnityEngine.Events.UnityAction ep;
 
     void OnDestroy()
     {

@@ -31,7 +31,6 @@ public class MiniStopCarManager : MonoBehaviour
 
     [SerializeField] private UnityArmatureComponent _tipsDB;//Tips帮助
 
-    static TweenCallback dc;
     private void Awake()
     {
         Instance = this;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using DragonBones;
-using System.Security.Cryptography;
 using UnityEngine;
 
 public class PillPlayer : MonoBehaviour

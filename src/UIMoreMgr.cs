@@ -45,7 +45,7 @@ public class UIMoreMgr : MonoBehaviour {
             for (int i = 0; i < _Items.Length; i++)
             {
                 // A quick second tap ends the running tweens, so the newer ones alone set the items.
-                DG.Tweening.ShortcutExtensions.DOKill(_Items[i]);
+                _Items[i].DOKill();
             }
             if (_isShow)
             {
@@ -53,16 +53,16 @@ public class UIMoreMgr : MonoBehaviour {
                 {
                     // _trans needs at least as many entries as _Items, since item i flies to
                     // _trans[i]'s local position; the move takes 0.2 s and the growth 0.5 s.
-                    DG.Tweening.ShortcutExtensions.DOLocalMove(_Items[i], _trans[i].localPosition, 0.2f);
-                    DG.Tweening.ShortcutExtensions.DOScale(_Items[i], Vector3.one, 0.5f);
+                    _Items[i].DOLocalMove(_trans[i].localPosition, 0.2f);
+                    _Items[i].DOScale(Vector3.one, 0.5f);
                 }
             }
             else
             {
                 for (int i = 0; i < _Items.Length; i++)
                 {
-                    DG.Tweening.ShortcutExtensions.DOLocalMove(_Items[i], Vector3.zero, 0.2f);
-                    DG.Tweening.ShortcutExtensions.DOScale(_Items[i], Vector3.zero, 0.3f);
+                    _Items[i].DOLocalMove(Vector3.zero, 0.2f);
+                    _Items[i].DOScale(Vector3.zero, 0.3f);
                 }
             }
 
@@ -72,11 +72,11 @@ public class UIMoreMgr : MonoBehaviour {
                 {
                     // -460 is an anchored x in the parent's space; hiding tweens back to the x
                     // stored in Start.
-                    DG.Tweening.ShortcutExtensions46.DOAnchorPosX(_goMiniGame.GetComponent<RectTransform>(), -460, 0.2f);
+                    _goMiniGame.GetComponent<RectTransform>().DOAnchorPosX(-460, 0.2f);
                 }
                 else
                 {
-                    DG.Tweening.ShortcutExtensions46.DOAnchorPosX(_goMiniGame.GetComponent<RectTransform>(), _miniGamePosX, 0.2f);
+                    _goMiniGame.GetComponent<RectTransform>().DOAnchorPosX(_miniGamePosX, 0.2f);
                 }
             }
 

@@ -58,6 +58,6 @@ public class BoltDriverCtrl : ItemCtrlBase
 
         _bone.animation.Play("Static", 1);
 
-        MessageCenter.DispatchMessage("FinishOne", new MessageEntity("BoltDriver", new object[0]));
+        MessageCenter.DispatchMessage("FinishOne", new MessageEntity("BoltDriver"));
     }
 }

@@ -39,7 +39,7 @@ public class ButtonClickCtrl : MonoBehaviour
                 buttonCol.ChangeColor();
 
                 
-                MessageCenter.DispatchMessage("IsStopFailAE", new MessageEntity(null, new System.Object[]{ buttonCol.Item}));
+                MessageCenter.DispatchMessage("IsStopFailAE", new MessageEntity(null, buttonCol.Item));
                 Destroy(buttonCol.Item);
 
                 MainCommonProgress.Instance.SetProgress(MainCommonProgress.Instance._curProgress + 1);

@@ -41,7 +41,7 @@ public class ButtonCol : MonoBehaviour
         Singleton<AudioManager>.Instance.PlayEffect("razar");
 
         GameObject.Find("闪电").GetComponent<ParticleSystem>().Play();
-        MessageCenter.DispatchMessage("ChangeCount", new MessageEntity(null, new object[] { 1 }));
+        MessageCenter.DispatchMessage("ChangeCount", new MessageEntity(null, 1));
     }
 
     public void EmptyClick()

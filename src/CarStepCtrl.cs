@@ -23,6 +23,6 @@ public class CarStepCtrl : MonoBehaviour
         if (IsHide)
             GetComponent<Collider2D>().enabled = false;
         Singleton<AudioManager>.Instance.PlayEffect("按钮2", false);
-        MessageCenter.DispatchMessage("StepClick", new MessageEntity(StepName, new object[0]));
+        MessageCenter.DispatchMessage("StepClick", new MessageEntity(StepName));
     }
 }

@@ -28,8 +28,8 @@ public class GameOverAnim : MonoBehaviour
 
     public void SetBtnColor(Color color)
     {
-        (_btnSkip.gameObject.GetComponent<Image>()).color = color;
-        (_btnSkip.gameObject.GetComponent<Image>()).sprite = LanguageLocalization.GetSprite("跳过");
+        _btnSkip.GetComponent<Image>().color = color;
+        _btnSkip.GetComponent<Image>().sprite = LanguageLocalization.GetSprite("跳过");
     }
 
     protected virtual void OnBtnSkipClick()

@@ -52,7 +52,7 @@ public class GarbagePowerItem : MonoBehaviour
 
             MainCommonProgress.Instance.SetProgress(MainCommonProgress.Instance._curProgress - 1);
 
-            MessageCenter.DispatchMessage("ChangeCount", new MessageEntity(null, new object[] { -1 }));
+            MessageCenter.DispatchMessage("ChangeCount", new MessageEntity(null, -1));
         }
 
         Destroy(gameObject);

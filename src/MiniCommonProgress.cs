@@ -80,8 +80,8 @@ public class MiniCommonProgress : MonoBehaviour
         //获取到当前的图片
         Texture2D texture = _img.sprite.texture;
         //计算宽度
-        float tempWidth = ((float)texture.width * _curProgress / MaxProgress);
-        float tempHeight = (float)texture.height;
+        float tempWidth = texture.width * _curProgress / MaxProgress;
+        float tempHeight = texture.height;
         tempWidth = tempWidth <= 0 ? 1 : tempWidth;
         tempWidth = tempWidth >= texture.width ? texture.width : tempWidth;
         Sprite tempSprite = Sprite.Create(texture, new Rect(0f, 0f, tempWidth, tempHeight), new Vector2(0.5f, 0.5f));
@@ -95,8 +95,8 @@ public class MiniCommonProgress : MonoBehaviour
         //获取到当前的图片
         Texture2D texture = _sr.sprite.texture;
         //计算高度
-        float tempWidth = (float)texture.width;
-        float tempHeight = ((float)texture.height * _curProgress / MaxProgress);
+        float tempWidth = texture.width;
+        float tempHeight = texture.height * _curProgress / MaxProgress;
         tempHeight = tempHeight <= 0 ? 1 : tempHeight;
         tempHeight = tempHeight >= texture.height ? texture.height : tempHeight;
         Sprite tempSprite = Sprite.Create(texture, new Rect(0f, 0f, tempWidth, tempHeight), new Vector2(0.5f, 0f));

@@ -361,10 +361,8 @@ public class MiniStopCarManager : MonoBehaviour
 
         DesChild(true);   //删除实例化对象
 
-        GameObject gm = Instantiate(_levels[_levelindex]);
-        _level = gm;
-
-        gm.transform.parent = transform;                        
+        _level = Instantiate(_levels[_levelindex]);
+        _level.transform.parent = transform;
     }
 
     /// <summary>

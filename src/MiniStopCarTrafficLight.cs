@@ -122,7 +122,6 @@ public class MiniStopCarTrafficLight : MonoBehaviour
                 _cars[i].GetComponent<MiniStopCarTargetCar>().
                 SetMove();     //车辆恢复移动
             }        }
-        _cars = null;
         _cars = new GameObject[10];   //检测车辆数量
         _carcount = 0;                  //检测车辆赋值为0
     }

@@ -138,7 +138,7 @@ public class SelectGarbage : MonoBehaviour {
             Debug.Log("完成一类");
         });
 
-        MessageCenter.DispatchMessage("FinishOne", new MessageEntity(null, new object[] { GbType }));
+        MessageCenter.DispatchMessage("FinishOne", new MessageEntity(null, GbType));
     }
 
     void FingerUp()

@@ -26,7 +26,7 @@ public class MiniStopCarManager : MonoBehaviour
 
     private bool _fail = true;                          //关卡失败
     public  bool _watchVideoContinue;                   //广告冲撞继续
-    private static int _watchvideocontinue;             //广告继续
+    private static int _watchVideoCount;                //广告继续
     private int _carboom;                               //爆炸总数
 
     [SerializeField] private UnityArmatureComponent _tipsDB;//Tips帮助
@@ -93,7 +93,7 @@ public class MiniStopCarManager : MonoBehaviour
         _carboom = 0;
         _fail = true;
         Fail();                   //失败判定
-        _watchvideocontinue = 0;  //播放次数设置为0
+        _watchVideoCount = 0;  //播放次数设置为0
     }
 
     /// <summary>
@@ -255,14 +255,14 @@ public class MiniStopCarManager : MonoBehaviour
             _fail = false;
             if (_watchVideoContinue)  //广告播放状态 只能播放一次广告
             {
-                _watchvideocontinue++;
+                _watchVideoCount++;
             }
             else
             {
-                _watchvideocontinue += 2;
+                _watchVideoCount += 2;
             }
 
-            if (_watchvideocontinue == 1)      //一次广告
+            if (_watchVideoCount == 1)      //一次广告
             {
                 WatchVideoContinue.Instance.SetContinueUI(0, true);   //拉起广告复活UI
             }
@@ -291,7 +291,7 @@ public class MiniStopCarManager : MonoBehaviour
         }
         else
         {
-            _watchvideocontinue = 0;   //播放广告次数设置为0
+            _watchVideoCount = 0;   //播放广告次数设置为0
             _fail = true;              //失败判定设置为true
             if (PlayerPrefs.GetInt("StopCarLevel") >= 9)     //游戏是否结束
             {

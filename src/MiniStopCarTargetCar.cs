@@ -89,10 +89,10 @@ public class MiniStopCarTargetCar : MonoBehaviour
                 GetComponents<BoxCollider2D>()[1].enabled)   //车距开启
             {
                 //localPosition.x 的绝对值大，则该车在前方  在后车不运行
-                float tiger = Math.Abs(collision.transform.localPosition.x);      //该车localPosition.x 
-                float cat = Math.Abs(transform.localPosition.x);    //被监测的车辆localPosition.x
+                float otherX = Math.Abs(collision.transform.localPosition.x);      //该车localPosition.x 
+                float selfX = Math.Abs(transform.localPosition.x);    //被监测的车辆localPosition.x
 
-                if (tiger  > cat)
+                if (otherX  > selfX)
                 {
                     _ismove = false;
                     if (GetComponents<BoxCollider2D>()[1].enabled && _isBrake)

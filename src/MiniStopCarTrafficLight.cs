@@ -33,8 +33,8 @@ public class MiniStopCarTrafficLight : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0) && Time.timeScale != 0 && !CheckIsClickUIObj())
         {
-            Vector2 aaa = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Collider2D hit = Physics2D.OverlapPoint(aaa, Mask);
+            Vector2 clickPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Collider2D hit = Physics2D.OverlapPoint(clickPos, Mask);
 
             if (hit!=null)
             {

@@ -39,7 +39,7 @@ public class MiniStopCarUI : MonoBehaviour
     [SerializeField]
     private GameObject _nextTexiao;
     private bool _isPauseBtn = true;
-    private bool _IsPauseBtn = true;
+    private bool _isPauseUIHidden = true;
     private bool _nextbtnbool = true;
     void Start()
     {
@@ -50,11 +50,11 @@ public class MiniStopCarUI : MonoBehaviour
             if (_isPauseBtn)
             {
                 _isPauseBtn = false;
-                if (_IsPauseBtn)
+                if (_isPauseUIHidden)
                 {
                     _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(true);
                     _pauseUI.transform.parent.gameObject.SetActive(true);
-                    _IsPauseBtn = !_IsPauseBtn;
+                    _isPauseUIHidden = !_isPauseUIHidden;
                     _pauseUI.transform.DOLocalMoveY(255, 0.1f);
                     _pauseBtn[1].transform.DOLocalMoveX(133, 0.1f).SetEase(Ease.OutBack);
                     _pauseBtn[2].transform.DOLocalMoveX(-133, 0.1f).SetEase(Ease.OutBack).onComplete = delegate ()
@@ -67,7 +67,7 @@ public class MiniStopCarUI : MonoBehaviour
                 {
                     _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
                     _isPauseBtn = false;
-                    _IsPauseBtn = !_IsPauseBtn;
+                    _isPauseUIHidden = !_isPauseUIHidden;
                     Time.timeScale = 1;
                     _pauseUI.transform.DOLocalMoveY(800, 0.2f);
                     _pauseBtn[1].transform.DOLocalMoveX(1376, 0.2f).SetEase(Ease.OutBack);
@@ -83,7 +83,7 @@ public class MiniStopCarUI : MonoBehaviour
         _pauseBtn[1].onClick.AddListener(delegate
         {
             Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
-            _IsPauseBtn = !_IsPauseBtn;
+            _isPauseUIHidden = !_isPauseUIHidden;
             Debug.Log("点击重来");
             Time.timeScale = 1;
             MiniStopCarManager.Instance.AgainLevel();              

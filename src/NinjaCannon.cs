@@ -73,18 +73,18 @@ public class NinjaCannon : MonoBehaviour
         GameObject tempObj = Instantiate(_fruit);
         tempObj.transform.position = transform.position;
         tempObj.transform.rotation = transform.rotation;
-        _fruitpos = tempObj;      
+        _lastFruit = tempObj;      
         tempObj.GetComponent<Rigidbody2D>().AddForce((new Vector3(_ran, -1) - transform.position) * 200);
         Invoke("PlayTeXiao",0.3f);
         Destroy(tempObj, 0.32f);
     }
 
-    GameObject _fruitpos;
+    GameObject _lastFruit;
     void PlayTeXiao()
     {
         Singleton<AudioManager>.Instance.PlayEffect("忍者爆炸", false);
         ParticleSystem tempSys = Instantiate(_texiao);
-        tempSys.transform.position = _fruitpos.transform.position;
+        tempSys.transform.position = _lastFruit.transform.position;
         tempSys.Play();
         Camera.main.transform.DOPunchPosition(new Vector3(0.1f, 0.1f, 0.1f), 0.2f, 10, 1).OnComplete(() =>
         {

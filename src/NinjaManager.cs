@@ -11,7 +11,7 @@ public class NinjaManager : MonoBehaviour
     GameObject _player;
     [SerializeField]
     Transform _drag;
-    Transform drag;
+    Transform _dragInstance;
     bool _isDrag;
     GameObject _level;
     int _index;
@@ -44,18 +44,18 @@ public class NinjaManager : MonoBehaviour
         }
         if (Input.GetMouseButtonDown(0))
         {
-            drag = Instantiate(_drag);
-            drag.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) + new Vector3(0, 0, 10);
+            _dragInstance = Instantiate(_drag);
+            _dragInstance.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) + new Vector3(0, 0, 10);
         }
         if (Input.GetMouseButton(0))
         {
-            drag.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) + new Vector3(0, 0, 10);
+            _dragInstance.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) + new Vector3(0, 0, 10);
         }
         if (Input.GetMouseButtonUp(0))
         {
-            if (drag != null)
+            if (_dragInstance != null)
             {
-                Destroy(drag.gameObject);
+                Destroy(_dragInstance.gameObject);
             }
         }
     }

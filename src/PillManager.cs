@@ -17,7 +17,7 @@ public class PillManager : MonoBehaviour
     //继续记录
     public bool _watchVideoContinue;
     //看视频继续记录
-    private int _watchvideocontinue;
+    private int _watchVideoCount;
     //是否失败
     private bool _isFail = true;
 
@@ -25,7 +25,7 @@ public class PillManager : MonoBehaviour
     [SerializeField] ParticleSystem _texiao;
 
     //是否是历史最高
-    private bool _isteixo = true;
+    private bool _isTexiao = true;
 
     //最长的长度
     private int _length;
@@ -61,7 +61,7 @@ public class PillManager : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("PillMaxLenth") == 0)
         {
-            _isteixo = false;
+            _isTexiao = false;
         }
         _length = PlayerPrefs.GetInt("PillMaxLenth");
     }
@@ -87,13 +87,13 @@ public class PillManager : MonoBehaviour
 
         if (_watchVideoContinue)
         {
-            _watchvideocontinue++;
+            _watchVideoCount++;
         }
         else
         {
-            _watchvideocontinue += 2;
+            _watchVideoCount += 2;
         }
-        if (_watchvideocontinue == 1)
+        if (_watchVideoCount == 1)
         {
             WatchVideoContinue.Instance.SetContinueUI(0, true);
         }
@@ -113,10 +113,10 @@ public class PillManager : MonoBehaviour
 
         if (_length < a)
         {
-            if (_isteixo)
+            if (_isTexiao)
             {
                 Debug.Log("突破历史最高");
-                _isteixo = false;
+                _isTexiao = false;
                 var p = Instantiate(_texiao);
                 p.Play();
                 p.transform.position = _player.transform.position+new Vector3(30,0,0);

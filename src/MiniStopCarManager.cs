@@ -61,7 +61,7 @@ public class MiniStopCarManager : MonoBehaviour
             {
                 _levelindex = 0;
                 _maxcar = 5;
-                PlayerPrefs.SetInt("StopWaitCar", 8);
+                PlayerPrefs.SetInt("StopWaitCar", _maxWaitCar);
             }
 
             if (_levelindex != 0)

@@ -177,7 +177,7 @@ public class TreeMgr : MonoBehaviour
 
     private void OnSunDrop(MessageEntity msgEntity)
     {
-        // Trace: the first three collected suns raise _sunCount to 1, 2 and 3, and each spawns
+        // The first three collected suns raise _sunCount to 1, 2 and 3, and each spawns
         // another sun. The fourth collected sun starts Step2ToStep3 instead. A miss only spawns a
         // replacement.
         if ((bool)msgEntity.Value[0])

@@ -65,12 +65,10 @@ public class NinjaUI : MonoBehaviour
     private Button _tips;
     /// <summary>
     /// 点击操作标志
-    /// </summary>
-    private bool _isOnClick = true;
-    /// <summary>
     /// Set false by the first level click so further clicks are ignored; only the tutorial path in
     /// OnClickNext sets it back, otherwise the next scene load restores it.
     /// </summary>
+    private bool _isOnClick = true;
     [SerializeField]
     private UnityArmatureComponent _VsDB;
     [SerializeField]

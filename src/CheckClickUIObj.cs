@@ -1,6 +1,6 @@
 /*
- * Reports whether both the first and the second touch are over a UI object of the current
- * EventSystem.
+ * Reports whether the touches that are down (the first, and the second when there are two) are over
+ * a UI object of the current EventSystem.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -8,7 +8,7 @@ public static class CheckClickUIObj
 {
     public static bool CheckIsClickUIObj()
     {
-        if (Input.touchCount > 1 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId)) {
+        if (Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) && (Input.touchCount == 1 || EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId))) {
             return true;
         } else {
             return false;

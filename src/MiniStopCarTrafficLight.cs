@@ -21,8 +21,8 @@ public class MiniStopCarTrafficLight : MonoBehaviour
 
     private bool CheckIsClickUIObj()
     {
-        if (Input.touchCount > 1 && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
-               && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId))//触摸状态下点击UI
+        if (Input.touchCount > 0 && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
+               && (Input.touchCount == 1 || UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId)))//触摸状态下点击UI
         {
             return true;
         }

@@ -121,6 +121,12 @@ public class PillTests
         Assert.Equal(stop, player.transform.position.x);
         Assert.True(GameObject.Find("Hand") != null);
         Assert.Equal("点击屏幕改变球的位置，避开障碍物", VoiceManager.Instance.GetComponent<AudioSource>().clip.name);
+        EngineHost.PointerOverUI = true;
+        EngineHost.Tap(new Vector2(stop, 0));
+        EngineHost.PointerOverUI = false;
+        EngineHost.Run(0.5f);
+        Assert.True(GameObject.Find("Hand") != null);
+        Assert.Equal(stop, player.transform.position.x);
         EngineHost.Tap(new Vector2(stop, 0));
         Assert.Null(GameObject.Find("Hand"));
         EngineHost.Run(0.5f);

@@ -136,6 +136,9 @@ public class StopCarTests
         EngineHost.PointerOverUI = true;
         TapLight();
         EngineHost.PointerOverUI = false;
+        Assert.Null(GameObject.Find("Manager/Map0/Light/Stop"));
+        Assert.Empty(EngineHost.Errors);
+        TapLight();
         Assert.True(GameObject.Find("Manager/Map0/Light/Stop") != null);
         Assert.Equal("红灯", VoiceManager.Instance.GetComponent<AudioSource>().clip.name);
         EngineHost.Run(8);
